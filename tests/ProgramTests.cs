@@ -59,8 +59,8 @@ namespace BrineRel.Tests
             File.WriteAllText(response, "an earlier answer that is longer than the new one will be, to see it replaced whole");
 
             Assert.Equal(0, Run("alice", "s3cret", control, data, response).exitCode);
-            Assert.Equal("<processFormResult command=\"control\" form=\"data\" elements=\"3\" />",
-                File.ReadAllText(response, Encoding.Unicode));
+            string answer = "<processFormResult command=\"control\" form=\"data\" elements=\"3\" />";
+            Assert.Equal(Encoding.Unicode.GetPreamble().Concat(Encoding.Unicode.GetBytes(answer)), File.ReadAllBytes(response));
         }
 
         [Theory]

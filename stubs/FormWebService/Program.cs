@@ -59,11 +59,11 @@ while (true)
     response.Close();
 }
 
-static XDocument ParseArgument(XElement call, string name)
+XDocument ParseArgument(XElement call, string name)
 {
     try
     {
-        return XDocument.Parse((string?)call.Element(XNamespace.Get("http://tempuri.org/") + name) ?? "");
+        return XDocument.Parse((string?)call.Element(tempuri + name) ?? "");
     }
     catch (XmlException e)
     {
