@@ -79,10 +79,11 @@ namespace BrineRel.Tests
             return path;
         }
 
+        private static readonly string program = typeof(ProgramTests).Assembly.GetCustomAttributes<AssemblyMetadataAttribute>()
+            .Single(attribute => attribute.Key == "ProgramPath").Value!;
+
         private static (int exitCode, string output) Run(params string[] args)
         {
-            string program = typeof(ProgramTests).Assembly.GetCustomAttributes<AssemblyMetadataAttribute>()
-                .Single(attribute => attribute.Key == "ProgramPath").Value!;
             ProcessStartInfo start = new ProcessStartInfo("mono") { RedirectStandardOutput = true };
             start.ArgumentList.Add(program);
             args.ToList().ForEach(start.ArgumentList.Add);

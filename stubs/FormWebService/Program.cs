@@ -12,10 +12,12 @@ XNamespace soap = "http://schemas.xmlsoap.org/soap/envelope/";
 XNamespace tempuri = "http://tempuri.org/";
 string expectedAuthorization = "Basic " + Convert.ToBase64String(Encoding.UTF8.GetBytes(args[0] + ":" + args[1]));
 
+const string address = "http://localhost:8733/FormWebService/";
+
 using HttpListener listener = new HttpListener();
-listener.Prefixes.Add("http://localhost:8733/FormWebService/");
+listener.Prefixes.Add(address);
 listener.Start();
-Console.WriteLine("Form web service stand-in listening on http://localhost:8733/FormWebService");
+Console.WriteLine("Form web service stand-in listening on " + address);
 
 while (true)
 {
