@@ -43,7 +43,7 @@ namespace BrineRel
 
             FileInfo controlXmlFile = new FileInfo(iControlXmlFilePath);
             FileInfo dataXmlFile = new FileInfo(iDataXmlFilePath);
-            FileInfo oResponeFile = new FileInfo(oResponseFilePath);
+            FileInfo oResponseFile = new FileInfo(oResponseFilePath);
 
             if(controlXmlFile.Exists && dataXmlFile.Exists)
             {
@@ -73,9 +73,9 @@ namespace BrineRel
                 }
                 try
                 {
-                    if(oResponeFile.Exists)
+                    if(oResponseFile.Exists)
                     {
-                        oResponeFile.Delete();
+                        oResponseFile.Delete();
                         logger.Debug("Existing file deleted: " + oResponseFilePath);
                     }
                     // FileMode.Create truncates anyway, so the delete above mainly produces the
