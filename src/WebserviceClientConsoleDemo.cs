@@ -109,16 +109,16 @@ namespace BrineRel
             try
             {
                 using (FileStream xmlfileStream = inXmlFile.OpenRead())
-                using (StreamReader sourceCodeStreamReader = new StreamReader(xmlfileStream))
+                using (StreamReader xmlFileStreamReader = new StreamReader(xmlfileStream))
                 {
                     // Reads the file whole from its start; the seek is a no-op on a freshly opened
                     // stream.
-                    sourceCodeStreamReader.BaseStream.Seek(0, SeekOrigin.Begin);
-                    while (sourceCodeStreamReader.Peek() > -1)
+                    xmlFileStreamReader.BaseStream.Seek(0, SeekOrigin.Begin);
+                    while (xmlFileStreamReader.Peek() > -1)
                     {
                         // ReadLine drops line breaks, so the text sent to the service is the file
                         // joined into one line; an empty file yields an empty string.
-                        inoutStringBuilder.Append(sourceCodeStreamReader.ReadLine());
+                        inoutStringBuilder.Append(xmlFileStreamReader.ReadLine());
                     }
                 }
             }
