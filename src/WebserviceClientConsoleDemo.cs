@@ -124,7 +124,7 @@ namespace BrineRel
             }
             catch(Exception inException)
             {
-                logger.Error("reading of xml file: " + inXmlFile.Name.ToString() + " failed");
+                logger.Error("reading of xml file: " + inXmlFile.Name + " failed");
                 ProcessException(inException);
                 Environment.Exit(3);
             }
